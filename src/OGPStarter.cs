@@ -1,0 +1,6 @@
+/// <summary>
+/// 启动器
+/// </summary>
+public class OGPStarter
+{
+}
