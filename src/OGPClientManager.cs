@@ -16,6 +16,7 @@ public class OGPClientManager : Singleton<OGPClientManager>
     public void Open()
     {
         MainUI = xWindow.Ins.Open<UIProgress>(xWindow.Layer.Primary);
+        TipsMsg = MainUI.TipsMsg;
         Unpack();
     }
     private void Unpack()
