@@ -165,7 +165,10 @@ public class OGPVersion : Singleton<OGPVersion>
                 }
                 return;
             }
-            Global.OldLauncher.MoveTo(OGPFolder.CURRENT + "Backup");
+            if (Global.OldLauncher.Exists)
+            {
+                Global.OldLauncher.MoveTo(OGPFolder.CURRENT + "Backup");
+            }
             Global.NewLauncher.MoveTo(OGPFolder.CURRENT + "OGPLauncher.exe");
             Process.Start(OGPFolder.CURRENT + "OGPLauncher.exe");
             Environment.Exit(0);
