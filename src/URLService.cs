@@ -7,7 +7,7 @@ public class URLService
     /// </summary>
     public static string LAUNCHER
     {
-        get { return "https://storage.example/platform/OGPLauncher.exe"; }
+        get { return OGPLauncher.Properties.Settings.Default.Storage + "OGPLauncher.exe"; }
     }
 
     /// <summary>
@@ -15,13 +15,13 @@ public class URLService
     /// </summary>
     public static string PLATFORM
     {
-        get { return "https://storage.example/platform/Platform.zip"; }
+        get { return OGPLauncher.Properties.Settings.Default.Storage + "Platform.zip"; }
     }
     /// <summary>
     /// 版本配置
     /// </summary>
     public static string VERSION
     {
-        get { return "https://storage.example/platform/Version.cfg"; }
+        get { return OGPLauncher.Properties.Settings.Default.Storage + "Version.cfg"; }
     }
 }

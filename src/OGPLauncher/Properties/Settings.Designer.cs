@@ -14,5 +14,16 @@ namespace OGPLauncher.Properties
                 return defaultInstance;
             }
         }
+
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://storage.example/platform/")]
+        public string Storage
+        {
+            get
+            {
+                return ((string)(this["Storage"]));
+            }
+        }
     }
 }
