@@ -91,7 +91,6 @@ public class WWW2
         try
         {
             request = (HttpWebRequest)HTTPResult.AsyncState;
-            var head = request.Accept;
             response = (HttpWebResponse)request.EndGetResponse(HTTPResult);
 
             Code = response.StatusCode;
