@@ -50,8 +50,8 @@ public class OGPClientManager : Singleton<OGPClientManager>
             xIO.Log(targetEXE + ",启动");
 
             StartProc(targetEXE);
-            Global.SelfPrecess.CloseMainWindow();
-            Global.SelfPrecess.Kill();
+            Global.SelfProcess.CloseMainWindow();
+            Global.SelfProcess.Kill();
         }
         catch (Exception e)
         {

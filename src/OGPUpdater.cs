@@ -53,16 +53,16 @@ public class OGPUpdater : Singleton<OGPUpdater>
 		dStream.Seek(0, System.IO.SeekOrigin.Begin);
 		dStream.SetLength(0);
 
-		Byte[] readDate = new byte[1024 * 1024];
+		Byte[] readData = new byte[1024 * 1024];
 		bool isFinish = true;
 		while (isFinish)
 		{
-			int rLength = sStream.Read(readDate, 0, readDate.Length);
+			int rLength = sStream.Read(readData, 0, readData.Length);
 			if (rLength > 0)
 			{
 				PROGRESS.Sum += rLength;
 				PROGRESS.Current += rLength;
-				dStream.Write(readDate, 0, rLength);
+				dStream.Write(readData, 0, rLength);
 			}
 			else
 			{

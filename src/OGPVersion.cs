@@ -51,13 +51,13 @@ public class OGPVersion : Singleton<OGPVersion>
     {
         MemoryStream memStream = new MemoryStream();
         bool isFinish = true;
-        byte[] readDate = new Byte[1024 * 1024];
+        byte[] readData = new Byte[1024 * 1024];
         while (isFinish)
         {
-            int rLength = www2.Result.Read(readDate, 0, readDate.Length);
+            int rLength = www2.Result.Read(readData, 0, readData.Length);
             if (rLength > 0)
             {
-                memStream.Write(readDate, 0, rLength);
+                memStream.Write(readData, 0, rLength);
             }
             else
             {

@@ -25,7 +25,7 @@ public class Progress
         Max = 100;
     }
 
-    public void Maxium()
+    public void Maximum()
     {
         Sum = 0;
         Current = 100;

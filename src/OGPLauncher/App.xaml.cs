@@ -10,7 +10,7 @@ namespace OGPLauncher
     {
         private void Application_Startup(object sender, StartupEventArgs e)
         {
-            Global.SelfPrecess = Process.GetCurrentProcess();
+            Global.SelfProcess = Process.GetCurrentProcess();
             OGPVersion.Ins.Open();
         }
 
