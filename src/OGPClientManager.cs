@@ -41,7 +41,7 @@ public class OGPClientManager : Singleton<OGPClientManager>
         }
         ThreadPool.QueueUserWorkItem(Launch);
     }
-    public void Launch(object test)
+    public void Launch(object state)
     {
         Thread.Sleep(2000);
         try
