@@ -80,8 +80,7 @@ namespace OGPLauncher
             Ticker = new Timer(Update, null, 0, 100);
             this.Dispatcher.Invoke(() =>
             {
-                // Centres in the work area: with a 768-high work area and the 400-high window, Top
-                // is 184.
+                // Centres in the work area.
                 Top = (SystemParameters.WorkArea.Height - Height) * 0.5;
                 Left = (SystemParameters.WorkArea.Width - Width) * 0.5;
                 Show();
