@@ -96,20 +96,30 @@ public class WWW1
 
     private void AsyncResponse(IAsyncResult HTTPResult)
     {
-        request = (HttpWebRequest)HTTPResult.AsyncState;
-        response = (HttpWebResponse)request.EndGetResponse(HTTPResult);
-
-        Code = response.StatusCode;
-        if (WWW.Success(Code))
+        try
         {
-            if (OKCallBack != null)
+            request = (HttpWebRequest)HTTPResult.AsyncState;
+            response = (HttpWebResponse)request.EndGetResponse(HTTPResult);
+
+            Code = response.StatusCode;
+            if (WWW.Success(Code))
             {
-                OKCallBack(this);
+                if (OKCallBack != null)
+                {
+                    OKCallBack(this);
+                }
+            }
+            else
+            {
+                MessageBox.Show("StatusCode: " + Code.ToString());
             }
         }
-        else
+        catch (Exception e)
         {
-            MessageBox.Show("StatusCode: " + Code.ToString());
+            if (ErrorCallBack != null)
+            {
+                ErrorCallBack(e.ToString());
+            }
         }
     }
 }

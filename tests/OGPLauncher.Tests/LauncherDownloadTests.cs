@@ -83,4 +83,18 @@ public class LauncherDownloadTests
         Assert.Contains("404", log.ToString());
         Assert.False(ended);
     }
+
+    [Fact]
+    public void Www1ErrorStatusReachesTheErrorCallBack()
+    {
+        string error = null;
+        ManualResetEvent done = new ManualResetEvent(false);
+        WWW1 www = new WWW1(Serve(null) + "Version.cfg");
+        www.Set(_ => done.Set(), e => { error = e; done.Set(); });
+
+        www.Start();
+
+        Assert.True(done.WaitOne(10000));
+        Assert.Contains("404", error);
+    }
 }
