@@ -77,6 +77,11 @@ public class OGPVersion : Singleton<OGPVersion>
         {
             xIO.Log(e.Message);
         }
+        if (Global.VERSION == null)
+        {
+            RequestError("配置文件解析失败");
+            return;
+        }
         if (TipsMsg != null)
         {
             TipsMsg("配置文件获取成功");
@@ -85,7 +90,7 @@ public class OGPVersion : Singleton<OGPVersion>
         if (Global.OldLauncher.Exists)
         {
             Global.OldLauncherMD5 = xIO.Ins.CheckMD5(Global.OldLauncher.FullName);
-            if (!Global.OldLauncherMD5.Equals(Global.VERSION.LauncherMD5))
+            if (!Global.OldLauncherMD5.Equals(Global.VERSION.LauncherMD5, StringComparison.OrdinalIgnoreCase))
             {//下载最新启动器
                 UpdateLauncher();
             }
@@ -207,7 +212,7 @@ public class OGPVersion : Singleton<OGPVersion>
                 xIO.Log("缺少文件: " + targetFile);
             }
             else
-            if (!targetMD5.Equals(fMD5))
+            if (!targetMD5.Equals(fMD5, StringComparison.OrdinalIgnoreCase))
             {
                 i++;
                 xIO.Log(" MD5验证: " + fPath + " " + targetMD5 + " -> " + fMD5);
