@@ -14,10 +14,10 @@ public class xIO : Singleton<xIO>
     private const int OF_READWRITE = 2;
     
     private const int OF_SHARE_DENY_NONE = 0x40;
-    static readonly IntPtr HFILE_ERROR = new IntPtr(-1);
+    private const int HFILE_ERROR = -1;
 
     [DllImport("kernel32.dll")]
-    private static extern IntPtr _lopen(string lpPathName, int iReadWrite);
+    private static extern int _lopen(string lpPathName, int iReadWrite);
 
 
     [DllImport("kernel32.dll")]
@@ -30,8 +30,8 @@ public class xIO : Singleton<xIO>
     /// <returns></returns>
     public bool ExecuteCheck(string launcherFile)
     {
-        IntPtr ptr = _lopen(launcherFile, OF_READWRITE | OF_SHARE_DENY_NONE);
-        CloseHandle(ptr);
+        int ptr = _lopen(launcherFile, OF_READWRITE | OF_SHARE_DENY_NONE);
+        CloseHandle(new IntPtr(ptr));
         if (ptr == HFILE_ERROR)
         {
             return false;
@@ -130,7 +130,6 @@ public class xIO : Singleton<xIO>
         {
             fs = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             byte[] data = md5.ComputeHash(fs);
-            fs.Close();
             str = BitConverter.ToString(data).Replace("-", "");
         }
         catch (IOException ex)
@@ -140,6 +139,13 @@ public class xIO : Singleton<xIO>
         catch (Exception e)
         {
             Log("MD5校验警告：" + e.Message);
+        }
+        finally
+        {
+            if (fs != null)
+            {
+                fs.Close();
+            }
         }
         return str;
     }
@@ -190,7 +196,7 @@ public class xIO : Singleton<xIO>
         }
         else
         {
-            int index = filePath.IndexOf(mF.fileName);
+            int index = filePath.LastIndexOf(mF.fileName);
             mF.folder = filePath.Substring(0, index);
         }
         return mF;
