@@ -55,23 +55,28 @@ public class OGPUpdater : Singleton<OGPUpdater>
 
 		Byte[] readData = new byte[1024 * 1024];
 		bool isFinish = true;
-		while (isFinish)
+		try
 		{
-			int rLength = sStream.Read(readData, 0, readData.Length);
-			if (rLength > 0)
+			while (isFinish)
 			{
-				PROGRESS.Sum += rLength;
-				PROGRESS.Current += rLength;
-				dStream.Write(readData, 0, rLength);
-			}
-			else
-			{
-				isFinish = false;
+				int rLength = sStream.Read(readData, 0, readData.Length);
+				if (rLength > 0)
+				{
+					PROGRESS.Sum += rLength;
+					PROGRESS.Current += rLength;
+					dStream.Write(readData, 0, rLength);
+				}
+				else
+				{
+					isFinish = false;
+				}
 			}
 		}
-
-		sStream.Close();
-		dStream.Close();
+		finally
+		{
+			sStream.Close();
+			dStream.Close();
+		}
 		if (TipsMsg != null)
 		{
 			TipsMsg("开始更新客户端文件");
